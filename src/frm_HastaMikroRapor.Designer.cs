@@ -1,0 +1,42 @@
+namespace JalmeLia
+{
+    partial class frm_HastaMikroRapor
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // 
+            // frm_Sonuc
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(534, 467);
+            this.Name = "frm_Sonuc";
+            this.Text = "frm_Sonuc";
+            this.Load += new System.EventHandler(this.frm_Sonuc_Load);
+            this.ResumeLayout(false);
+        }
+
+        #endregion
+    }
+}
