@@ -110,6 +110,8 @@ namespace JalmeLia
                 xr.Parameters["prmKIMLIK"].Value = Kimlik;
                 xr.Parameters["prmADI"].Value = AdSoyad;
                 xr.Parameters["prmACIKLAMA"].Value = Aciklama;
+                xr.Parameters["prmSERVIS"].Value = Servis;
+                xr.Parameters["prmTUP"].Value = Tup;
             }
             catch { }
             // The date and number parameters are kept in a separate block. A parse failure here
@@ -117,13 +119,10 @@ namespace JalmeLia
             try
             {
                 // DateTime.Parse and decimal.Parse follow the current culture. An empty or
-                // unparsable value throws, and the remaining parameters in this block, including
-                // Servis and Tup, are skipped.
+                // unparsable value throws, and the remaining parameters in this block are skipped.
                 xr.Parameters["prmISLEMTARIH"].Value = DateTime.Parse(IslemTarihi);
                 xr.Parameters["prmKAYITTARIH"].Value = DateTime.Parse(KayitTarihi);
                 xr.Parameters["prmNUMUNENUMARASI"].Value = decimal.Parse(NumuneNumarasi);
-                xr.Parameters["prmSERVIS"].Value = Servis;
-                xr.Parameters["prmTUP"].Value = Tup;
             }
             catch { }
             // Stops the report asking the user for parameter values, since they were filled above.

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Npgsql;
@@ -9,9 +10,28 @@ using Xunit;
 
 namespace JalmeLia.Tests
 {
-    /// <summary>What the tests share: the database of the forms and a layout file written for a test.</summary>
+    /// <summary>What the tests share: the database of the forms, a layout file written for a test,
+    /// and a program of this folder run as its users run it.</summary>
     static class Yardim
     {
+        public static readonly string Klasor = Path.GetDirectoryName(new Uri(typeof(Yardim).Assembly.CodeBase).LocalPath);
+
+        public static string Calistir(string program, params string[] argumanlar)
+        {
+            ProcessStartInfo bilgi = new ProcessStartInfo("mono", "\"" + Path.Combine(Klasor, program) + "\" " + string.Join(" ", argumanlar.Select(a => "\"" + a + "\"")))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = Klasor
+            };
+            using (Process p = Process.Start(bilgi))
+            {
+                string cikti = p.StandardOutput.ReadToEnd();
+                Assert.True(p.WaitForExit(60000), program + " did not end");
+                return cikti.Replace("\r\n", "\n");
+            }
+        }
+
         public static object Sorgu(string sql, params object[] degerler)
         {
             using (NpgsqlConnection baglanti = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["ZenvozoDB"].ConnectionString))
