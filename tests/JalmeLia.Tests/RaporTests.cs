@@ -49,7 +49,7 @@ namespace JalmeLia.Tests
                 Yardim.Sorgu("DELETE FROM lab.LANGUAGE WHERE ADI=@p0", kayit[0]);
                 Yardim.Sorgu("INSERT INTO lab.LANGUAGE (ADI, INGILIZCE) VALUES (@p0, @p1)", kayit[0], kayit[1]);
             }
-            Yardim.Sorgu("DELETE FROM lab.LANGUAGE WHERE ADI='Olmayan'");
+            Yardim.Sorgu("DELETE FROM lab.LANGUAGE WHERE ADI=@p0", "Olmayan");
             Assert.Equal("prmBaslik: Laboratory Result Report\nprmBirim: Internal Medicine\nprmDoktor: Dr Veli\nprmCinsiyet: Female\nprmAdSoyad: Ayse Yilmaz\n" +
                 "prmNumuneNo: 9\nprmDosyaNo: 55\nprmYAS: 40\nSONUCRAPOR: 711 | Biochemistry | Glucose | 95\nSONUCRAPOR: 712 | Biochemistry | Olmayan | 32\n" +
                 "KULLANICI: Specialist | Diploma No 1\n", Rapor("frm_HastaRapor", "HastaSonucRaporuIngilizce.repx", "ingilizceyazdir=true"));

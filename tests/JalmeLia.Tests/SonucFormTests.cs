@@ -35,15 +35,15 @@ namespace JalmeLia.Tests
         {
             Sonuclar(703);
             Yazdir("42");
-            Assert.Equal(2L, Yardim.Sorgu("SELECT count(*) FROM lab.SONUC WHERE PK_SONUC IN (701,702) AND PRINTED=1 AND PRINTKUL=42 AND PRINTDATE IS NOT NULL AND PRINTTIME <> ''"));
-            Assert.Equal(0, Yardim.Sorgu("SELECT PRINTED FROM lab.SONUC WHERE PK_SONUC=703"));
+            Assert.Equal(2L, Yardim.Sorgu("SELECT count(*) FROM lab.SONUC WHERE PK_SONUC IN (@p0,@p1) AND PRINTED=1 AND PRINTKUL=@p2 AND PRINTDATE IS NOT NULL AND PRINTTIME <> ''", 701m, 702m, 42m));
+            Assert.Equal(0, Yardim.Sorgu("SELECT PRINTED FROM lab.SONUC WHERE PK_SONUC=@p0", 703m));
         }
 
         [Fact]
         public void LoginIdThatIsNotANumberLeavesResultsUnmarked()
         {
             Yazdir("admin");
-            Assert.Equal(0L, Yardim.Sorgu("SELECT count(*) FROM lab.SONUC WHERE PK_SONUC IN (701,702) AND PRINTED=1"));
+            Assert.Equal(0L, Yardim.Sorgu("SELECT count(*) FROM lab.SONUC WHERE PK_SONUC IN (@p0,@p1) AND PRINTED=1", 701m, 702m));
         }
 
         [Fact]
