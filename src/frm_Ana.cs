@@ -136,7 +136,7 @@ namespace JalmeLia
                 {
                     xr.Print();
                 }
-                catch { }
+                catch (Exception ex) { MessageBox.Show(ex.Message); }
             }
             else
                 xr.ShowPreview();

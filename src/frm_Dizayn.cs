@@ -34,6 +34,7 @@ namespace JalmeLia
             // opens inside the dialog that is shown next.
             panel.OpenReport(raporadi);
             form.ShowDialog();
+            form.Dispose();
             // ShowDialog blocks, so this runs only after the designer window is closed.
             this.Close();
         }

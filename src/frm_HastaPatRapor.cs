@@ -362,8 +362,9 @@ namespace JalmeLia
                     xr.ExportToPdf(System.Windows.Forms.Application.StartupPath + "\\" + pdfpath);
                     uploadFile(FTPAdres, pdfpath, FTPUserName, FTPPassword);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
             else

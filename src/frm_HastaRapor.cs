@@ -339,7 +339,7 @@ namespace JalmeLia
                     xr.ExportToPdf(Application.StartupPath + "\\" + dosyaKodu);
                     uploadFile(FTPAdres, dosyaKodu, FTPUserName, FTPPassword);
                 }
-                catch { }
+                catch (Exception ex) { MessageBox.Show(ex.Message); }
 
             }
             this.Close();            

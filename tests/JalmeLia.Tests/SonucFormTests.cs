@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using Xunit;
@@ -62,6 +63,32 @@ namespace JalmeLia.Tests
             byte[] pdf = ftp.DownloadData("ftp://127.0.0.1:2121/lab/" + ad);
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf, 0, 4));
             Assert.False(File.Exists(Path.Combine(Application.StartupPath, ad)));
+        }
+
+        [Fact]
+        public void PdfThatCannotBeUploadedIsReported()
+        {
+            int hata = 0;
+            Timer zaman = new Timer { Interval = 200 };
+            zaman.Tick += (s, e) =>
+            {
+                foreach (Form acik in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                {
+                    hata++;
+                    acik.Close();
+                }
+            };
+            zaman.Start();
+            string sablon = Yardim.Sablon("prmBaslik", "prmBirim", "prmDoktor", "prmCinsiyet", "prmAdSoyad", "prmNumuneNo", "prmDosyaNo", "prmYAS");
+            string kapali = "ftp://127.0.0.1:2122/lab";
+            foreach (Form form in new Form[] { new frm_HastaRapor { RaporAdi = sablon, pdfyazdir = true, FTPAdres = kapali },
+                new frm_HastaMikroRapor { RaporAdi = sablon, pdfyazdir = true, FTPAdres = kapali },
+                new frm_HastaPatRapor { RaporAdi = sablon, DosyaNo = "9", pdfyazdir = true, FTPAdres = kapali } })
+                using (form)
+                    form.Show();
+            zaman.Stop();
+            File.Delete(Path.Combine(Application.StartupPath, "-1_-1_" + DateTime.Now.ToString("ddMMyyyy") + ".pdf"));
+            Assert.Equal(3, hata);
         }
     }
 }
