@@ -325,7 +325,7 @@ namespace JalmeLia
                 for (int i = 0; i <= RaporDSisa.Tables[0].Rows.Count - 1; i++)
                 {
                     SQL = "UPDATE lab.SONUC SET PRINTED=1,PRINTDATE=GETDATE(),PRINTKUL=" + decimal.Parse(LoginID) + ",PRINTTIME='" + System.DateTime.Now.ToShortTimeString() + "' " +
-                          "WHERE PK_SONUC=" + decimal.Parse(RaporDSisa.Tables[0].Rows[i]["PK_SONUC"].ToString()) + "";
+                          "WHERE PK_SONUC=" + decimal.Parse(RaporDSisa.Tables[0].Rows[i]["PK_SONUC"].ToString());
                     Db.Execute(SQL);
                 }
             }
@@ -356,10 +356,9 @@ namespace JalmeLia
             {
                 try
                 {
-                    System.Windows.Forms.Application.DoEvents();
-                    string pdfpath;
-                    pdfpath = HBYSPK.ToString() + "_" + CaseID + "_" + System.DateTime.Now.Day.ToString().PadLeft(2, '0') + System.DateTime.Now.Month.ToString().PadLeft(2, '0') + System.DateTime.Now.Year.ToString() + ".pdf";
-                    xr.ExportToPdf(System.Windows.Forms.Application.StartupPath + "\\" + pdfpath);
+                    Application.DoEvents();
+                    string pdfpath = HBYSPK.ToString() + "_" + CaseID + "_" + System.DateTime.Now.Day.ToString().PadLeft(2, '0') + System.DateTime.Now.Month.ToString().PadLeft(2, '0') + System.DateTime.Now.Year.ToString() + ".pdf";
+                    xr.ExportToPdf(Application.StartupPath + "\\" + pdfpath);
                     uploadFile(FTPAdres, pdfpath, FTPUserName, FTPPassword);
                 }
                 catch (Exception ex)
