@@ -27,18 +27,18 @@ static class ReportHost
         PropertyInfo ozellik = form.GetType().GetProperty(ad, bayraklar);
         FieldInfo alan = ozellik == null ? form.GetType().GetField(ad, bayraklar) : null;
         Type tur = ozellik != null ? ozellik.PropertyType : alan.FieldType;
-        object deger2;
+        object atanan;
         if (tur == typeof(DataSet))
         {
             DataSet ds = new DataSet();
             ds.ReadXml(deger);
-            deger2 = ds;
+            atanan = ds;
         }
         else
-            deger2 = Convert.ChangeType(deger, tur, CultureInfo.InvariantCulture);
+            atanan = Convert.ChangeType(deger, tur, CultureInfo.InvariantCulture);
         if (ozellik != null)
-            ozellik.SetValue(form, deger2);
+            ozellik.SetValue(form, atanan);
         else
-            alan.SetValue(form, deger2);
+            alan.SetValue(form, atanan);
     }
 }

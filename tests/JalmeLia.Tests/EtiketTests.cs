@@ -4,7 +4,7 @@ using Xunit;
 
 namespace JalmeLia.Tests
 {
-    /// <summary>Job 1: the tube label printed from the program's start.</summary>
+    /// <summary>The tube label printed from the program's start.</summary>
     public class EtiketTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace JalmeLia.Tests
 {
-    /// <summary>Jobs 2 to 6 and 9: the report dialogs as the lab system runs them, through the example host.</summary>
+    /// <summary>The report dialogs as the lab system runs them, through the example host.</summary>
     public class RaporTests
     {
         const string Baslik = "prmBaslik: Sonuc\nprmBirim: Dahiliye\nprmDoktor: Dr Veli\nprmCinsiyet: Kadin\nprmAdSoyad: Ayse Yilmaz\nprmNumuneNo: 9\nprmDosyaNo: 55\nprmYAS: 40\n";

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace JalmeLia.Tests
 {
-    /// <summary>Jobs 7 and 8: the result forms as the lab system runs them.</summary>
+    /// <summary>The result forms as the lab system runs them.</summary>
     public class SonucFormTests
     {
         static DataSet Sonuclar(params decimal[] pkler)
