@@ -25,6 +25,12 @@ namespace JalmeLia.Tests
             return ds;
         }
 
+        // A layout with the header parameters that the result forms fill.
+        static string BaslikSablonu()
+        {
+            return Yardim.Sablon("prmBaslik", "prmBirim", "prmDoktor", "prmCinsiyet", "prmAdSoyad", "prmNumuneNo", "prmDosyaNo", "prmYAS");
+        }
+
         static void Yazdir(string loginId)
         {
             using (frm_HastaRapor form = new frm_HastaRapor { RaporAdi = Yardim.Sablon("prmBaslik"), RaporDSisa = Sonuclar(701, 702), raporyazdir = true, LoginID = loginId })
@@ -53,7 +59,7 @@ namespace JalmeLia.Tests
             string ad = "123_45_" + DateTime.Now.ToString("ddMMyyyy") + ".pdf";
             using (frm_HastaPatRapor form = new frm_HastaPatRapor
             {
-                RaporAdi = Yardim.Sablon("prmBaslik", "prmBirim", "prmDoktor", "prmCinsiyet", "prmAdSoyad", "prmNumuneNo", "prmDosyaNo", "prmYAS"),
+                RaporAdi = BaslikSablonu(),
                 RaporDSisa = Sonuclar(801), DosyaNo = "9", pdfyazdir = true, HBYSPK = 123, CaseID = 45,
                 FTPAdres = "ftp://127.0.0.1:2121/lab", FTPUserName = "labftpuser", FTPPassword = "labftp"
             })
@@ -79,7 +85,7 @@ namespace JalmeLia.Tests
                 }
             };
             zaman.Start();
-            string sablon = Yardim.Sablon("prmBaslik", "prmBirim", "prmDoktor", "prmCinsiyet", "prmAdSoyad", "prmNumuneNo", "prmDosyaNo", "prmYAS");
+            string sablon = BaslikSablonu();
             string kapali = "ftp://127.0.0.1:2122/lab";
             foreach (Form form in new Form[] { new frm_HastaRapor { RaporAdi = sablon, pdfyazdir = true, FTPAdres = kapali },
                 new frm_HastaMikroRapor { RaporAdi = sablon, pdfyazdir = true, FTPAdres = kapali },
